@@ -16,10 +16,11 @@ namespace NishikiBracken
             JesterAI.screamingSFX = NishikiBracken.MajimaAssets.LoadAsset<AudioClip>("cinderellaVocals");
             JesterAI.popUpSFX = NishikiBracken.MajimaAssets.LoadAsset<AudioClip>("majimaLaugh");
             JesterAI.popGoesTheWeaselTheme = NishikiBracken.MajimaAssets.LoadAsset<AudioClip>("cinderellaVocalless");
+            UpdateScanNodeData();
         }
 
         /// <summary>
-        /// Sets the scan label, but Start never calls this method.
+        /// Sets the scan label.
         /// </summary>
         private void UpdateScanNodeData()
         {
