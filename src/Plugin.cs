@@ -59,8 +59,8 @@ namespace NishikiBracken
             // for the same GUID.
             Harmony ??= new Harmony(MyPluginInfo.PLUGIN_GUID);
             Logger.LogInfo($"What, you think you're better than me?");
-            Harmony.PatchAll(typeof(global::NishikiBracken.Patches.EnemyPatches));
-            Harmony.PatchAll(typeof(global::NishikiBracken.Patches.NishikiPatches));
+            Harmony.PatchAll(typeof(Patches.EnemyPatches));
+            Harmony.PatchAll(typeof(Patches.NishikiPatches));
             if (ModConfig.configEnableMajima.Value)
                 Harmony.PatchAll(typeof(MajimaController));
             Logger.LogInfo($"Bring that shit Kazuma!");
